@@ -42,11 +42,11 @@ public static class Play
 
     public static void Pinch(float distance)
     {
-        Host.SetInput(false, new Touch { position = new Vector2(100, 100) }, new Touch { position = new Vector2(200, 100) });
+        Host.SetInput(false, new Touch { position = new Vector2(100, 100) }, new Touch { position = new Vector2(500, 100) });
         Host.Frame(FrameSeconds);
         Host.SetInput(false,
             new Touch { position = new Vector2(100 - distance / 2, 100), deltaPosition = new Vector2(-distance / 2, 0), phase = TouchPhase.Moved },
-            new Touch { position = new Vector2(200 + distance / 2, 100), deltaPosition = new Vector2(distance / 2, 0), phase = TouchPhase.Moved });
+            new Touch { position = new Vector2(500 + distance / 2, 100), deltaPosition = new Vector2(distance / 2, 0), phase = TouchPhase.Moved });
         Host.Frame(FrameSeconds);
     }
 

@@ -14,7 +14,6 @@ public class Close : MonoBehaviour
 
     private void Start()
     {
-        zuanshiNum = int.Parse(Zuanshi_text.text.ToString());
         qiubtn.onClick.AddListener(() =>
         {
             jiesuoBtn.SetActive(true);
@@ -25,6 +24,7 @@ public class Close : MonoBehaviour
         });
         jiesuo_btn.onClick.AddListener(() =>
         {
+            zuanshiNum = int.Parse(Zuanshi_text.text.ToString());
             if (zuanshiNum > 100)
             {
                 Begin.Static.AddCoins(-100);
