@@ -35,6 +35,14 @@ public static class Scenes
         return made;
     }
 
+    private static void Nest(string parent, params string[] children)
+    {
+        foreach (string child in children)
+        {
+            Get(child).transform.SetParent(Get(parent).transform);
+        }
+    }
+
     private static void Wire(MonoBehaviour script)
     {
         foreach (FieldInfo field in script.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
@@ -61,11 +69,18 @@ public static class Scenes
         Host.Prefab(item.itemPrefab);
         item.ItemSprites = Enumerable.Range(0, 10).Select(i => new Sprite()).ToArray();
         Wire(item);
-        item.grid.transform.SetParent(begin.QiuXuan_btn.transform);
         Close close = canvas.AddComponent<Close>();
         close.QiuPanel = begin.QiuXuan_btn;
         close.Zuanshi_text = begin.TotalCoinstext;
         Wire(close);
+        Nest("SangeAnniu_obj", "qiuxuanze_btn", "buyzuanshi", "start_btn");
+        Nest("QiuXuan_btn", "grid", "btn", "qiubtn", "asdasd", "shiyong_obj", "jiesuoBtn");
+        Nest("shiyong_obj", "shiyong_btn");
+        Nest("jiesuoBtn", "jiesuo_btn");
+        Nest("Image_gift_buy", "gift_close", "buy", "Gift_Panel");
+        Nest("xiayiye_11", "xiayiye_1");
+        Nest("xiayiye_22", "xiayiye_2");
+        Nest("xiayiye_33", "xiayiye_3");
         Make("Preview").AddComponent<PinchZoomController>();
         new GameObject("EventSystem").AddComponent<EventSystem>();
         foreach (GameObject hidden in new[] { begin.QiuXuan_btn, begin.Image_gift_buy, begin.xiayiye_11, begin.xiayiye_22, begin.xiayiye_33, item.asdasd, item.shiyong_obj, close.jiesuoBtn })
@@ -101,10 +116,12 @@ public static class Scenes
         Host.Prefab(player.iiimage);
         GameObject camera = Make("Main Camera");
         camera.tag = "MainCamera";
-        camera.transform.position = new Vector3(0, 3, -10);
+        camera.transform.position = new Vector3(0, 5, -10);
         camera.AddComponent<Camera>();
         camera.AddComponent<SphereFollower>();
         Wire(player);
+        Nest("Panel", "reviveButton", "chongshi_Btn", "Gift_btn_Fuhuo", "ZhengChang_text", "Hei_text");
+        Nest("giftPanel", "Gift_2_btn", "buy_btn", "Gift_Close_btn");
         player.Panel.SetActive(false);
         player.giftPanel.SetActive(false);
     }
