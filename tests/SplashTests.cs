@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -9,10 +8,9 @@ public class SplashTests
     [Fact]
     public void SplashLoadsTheMenuAfterTwoSeconds()
     {
+        TestScene.Load("Splash");
         string loaded = null;
         Host.Register("Begin", () => loaded = "Begin");
-        new GameObject("splash").AddComponent<anquan>();
-        Host.Frame(0);
         Host.Frame(1.9f);
         Assert.Null(loaded);
         Host.Frame(0.2f);

@@ -576,8 +576,8 @@ public class Player : MonoBehaviour
     private void OnTriggerEnter(Collider other)
     {
         sankai(other);
-        TotalScoreText.text=score.ToString();
         xiaochu(other);
+        TotalScoreText.text=score.ToString();
 
     }
 
