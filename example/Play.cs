@@ -60,11 +60,16 @@ public static class Play
 
     public static Transform Ball => GameObject.Find("Sphere").transform;
 
+    public static IEnumerable<Transform> Children(Transform parent) => Enumerable.Range(0, parent.childCount).Select(parent.GetChild);
+
+    public static int[] Segments(Transform ring, Func<Transform, bool> which) => Enumerable.Range(0, ring.childCount).Where(i => which(ring.GetChild(i))).ToArray();
+
+    public static bool Blue(Transform segment) => segment.GetComponent<MeshRenderer>().material.color == Color.blue;
+
     // The nearest active ring below the ball.
     public static Transform Ring()
     {
-        Transform cylinder = GameObject.Find("Cylinder").transform;
-        return Enumerable.Range(0, cylinder.childCount).Select(cylinder.GetChild)
+        return Children(GameObject.Find("Cylinder").transform)
             .Where(r => r.gameObject.activeSelf && r.position.y < Ball.position.y)
             .OrderByDescending(r => r.position.y).FirstOrDefault();
     }
@@ -82,7 +87,7 @@ public static class Play
     public static void Fall()
     {
         Transform ring = Ring();
-        Transform gap = Enumerable.Range(0, ring.childCount).Select(ring.GetChild).First(s => s.GetComponent<Collider>().isTrigger);
+        Transform gap = ring.GetChild(Segments(ring, s => s.GetComponent<Collider>().isTrigger)[0]);
         Ball.gameObject.SendMessage("OnTriggerEnter", gap.GetComponent<Collider>());
         Ball.position = ring.position - new Vector3(0, 1, 0);
         Host.Frame(FrameSeconds);
@@ -120,31 +125,33 @@ public static class Play
 
     public static Dictionary<string, string> Snapshot()
     {
-        Dictionary<string, string> seen = new Dictionary<string, string> { ["scene"] = "scene=" + Scenes.Current };
+        Dictionary<string, string> seen = new Dictionary<string, string>();
+        void Show(string key, object value) => seen[key] = key + "=" + value;
+        Show("scene", Scenes.Current);
         foreach (GameObject named in Scenes.Named)
         {
             seen["object " + named.name] = (named.activeSelf ? "+" : "-") + named.name;
             if (named.GetComponent<Text>() != null)
             {
-                seen["text " + named.name] = named.name + "=\"" + named.GetComponent<Text>().text + "\"";
+                Show(named.name, "\"" + named.GetComponent<Text>().text + "\"");
             }
         }
         seen["android"] = Host.Requests.Count.ToString();
         if (Scenes.Current == "Game")
         {
             Transform ring = Ring();
-            seen["ball"] = "ball=" + Ball.position;
-            seen["velocity"] = "velocity=" + Ball.GetComponent<Rigidbody>().velocity;
-            seen["colour"] = "colour=" + Ball.GetComponent<MeshRenderer>().material.color;
-            seen["cylinder"] = "cylinder=" + Scenes.Get("Cylinder").transform.eulerAngles.y.ToString("F2", CultureInfo.InvariantCulture);
-            seen["camera"] = "camera=" + Camera.main.transform.position.y.ToString("F2", CultureInfo.InvariantCulture);
-            seen["rings"] = "rings=" + Enumerable.Range(0, Scenes.Get("Cylinder").transform.childCount).Count(i => Scenes.Get("Cylinder").transform.GetChild(i).gameObject.activeSelf);
-            seen["blue"] = "blue=" + (ring == null ? "" : string.Join(",", Enumerable.Range(0, 36).Where(i => ring.GetChild(i).GetComponent<MeshRenderer>().material.color == Color.blue)));
-            seen["timeScale"] = "timeScale=" + Time.timeScale;
+            Show("ball", Ball.position);
+            Show("velocity", Ball.GetComponent<Rigidbody>().velocity);
+            Show("colour", Ball.GetComponent<MeshRenderer>().material.color);
+            Show("cylinder", Scenes.Get("Cylinder").transform.eulerAngles.y.ToString("F2", CultureInfo.InvariantCulture));
+            Show("camera", Camera.main.transform.position.y.ToString("F2", CultureInfo.InvariantCulture));
+            Show("rings", Children(Scenes.Get("Cylinder").transform).Count(r => r.gameObject.activeSelf));
+            Show("blue", ring == null ? "" : string.Join(",", Segments(ring, Blue)));
+            Show("timeScale", Time.timeScale);
         }
         if (Scenes.Get("Preview") != null)
         {
-            seen["preview"] = "preview=" + Scenes.Get("Preview").transform.eulerAngles + " scale=" + Scenes.Get("Preview").transform.localScale;
+            Show("preview", Scenes.Get("Preview").transform.eulerAngles + " scale=" + Scenes.Get("Preview").transform.localScale);
         }
         return seen;
     }

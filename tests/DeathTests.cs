@@ -12,7 +12,7 @@ public class DeathTests
         Load("Game");
     }
 
-    private static void HitBlue() => Play.Hit(GameTests.Segments(Play.Ring(), s => s.GetComponent<MeshRenderer>().material.color == Color.blue)[0]);
+    private static void HitBlue() => Play.Hit(Play.Segments(Play.Ring(), Play.Blue)[0]);
 
     [Fact]
     public void BlueSegmentKillsSoonAfterALandingAndNotAfterAQuietSpell()

@@ -14,23 +14,21 @@ public class GameTests
         Load("Game");
     }
 
-    internal static int[] Segments(Transform ring, System.Func<Transform, bool> which) => Enumerable.Range(0, 36).Where(i => which(ring.GetChild(i))).ToArray();
-
     [Fact]
     public void StartCutsGapsMarksBlueSegmentsAndColoursTheBall()
     {
         Assert.Equal(2, Time.timeScale);
         Assert.Equal(new Color(219 / 255f, 58 / 255f, 58 / 255f), Play.Ball.GetComponent<MeshRenderer>().material.color);
         Assert.Equal(8, Cylinder.childCount);
-        Assert.Equal(2, Segments(Cylinder.GetChild(0), s => s.GetComponent<Collider>().isTrigger).Length);
+        Assert.Equal(2, Play.Segments(Cylinder.GetChild(0), s => s.GetComponent<Collider>().isTrigger).Length);
         for (int r = 1; r < 8; r++)
         {
             Transform ring = Cylinder.GetChild(r);
             Assert.Equal(-3 * r, ring.position.y);
-            int[] gap = Segments(ring, s => s.GetComponent<MeshCollider>().isTrigger && s.GetComponent<MeshCollider>().convex && !s.GetComponent<MeshRenderer>().enabled);
+            int[] gap = Play.Segments(ring, s => s.GetComponent<MeshCollider>().isTrigger && s.GetComponent<MeshCollider>().convex && !s.GetComponent<MeshRenderer>().enabled);
             Assert.Equal(9, gap.Length);
             Assert.Equal(8, gap[8] - gap[0]);
-            int[] blue = Segments(ring, s => s.GetComponent<MeshRenderer>().material.color == Color.blue);
+            int[] blue = Play.Segments(ring, Play.Blue);
             Assert.Equal(2, blue.Length);
             Assert.InRange(blue[0], 10, 29);
         }
@@ -72,7 +70,7 @@ public class GameTests
         Assert.Equal(9, Cylinder.childCount);
         Assert.All(Enumerable.Range(0, 36), i => Assert.False(ring.GetChild(i).GetComponent<Collider>().enabled));
         Assert.All(Enumerable.Range(0, 36), i => Assert.NotNull(ring.GetChild(i).GetComponent<Rigidbody>()));
-        Send("Sphere", "OnTriggerEnter", ring.GetChild(Segments(ring, s => s.GetComponent<Collider>().isTrigger)[1]).GetComponent<Collider>());
+        Send("Sphere", "OnTriggerEnter", ring.GetChild(Play.Segments(ring, s => s.GetComponent<Collider>().isTrigger)[1]).GetComponent<Collider>());
         Assert.Equal("1", Text("TotalScoreText"));
         Play.Wait(0.6f);
         Assert.False(ring.gameObject.activeSelf);
