@@ -62,7 +62,8 @@ public static class Play
 
     public static IEnumerable<Transform> Children(Transform parent) => Enumerable.Range(0, parent.childCount).Select(parent.GetChild);
 
-    public static int[] Segments(Transform ring, Func<Transform, bool> which) => Enumerable.Range(0, ring.childCount).Where(i => which(ring.GetChild(i))).ToArray();
+    // Indices of the ring's 36 segments that match; splash marks come after them.
+    public static int[] Segments(Transform ring, Func<Transform, bool> which) => Enumerable.Range(0, 36).Where(i => which(ring.GetChild(i))).ToArray();
 
     public static bool Blue(Transform segment) => segment.GetComponent<MeshRenderer>().material.color == Color.blue;
 
