@@ -92,6 +92,8 @@ public class DeathTests
         Assert.Equal(0, PlayerPrefs.GetInt("TotalCoins", 0));
         Play.Click("Gift_Close_btn");
         Assert.False(Shown("giftPanel"));
+        Assert.Equal(2, Time.timeScale);
+        Time.timeScale = 0;
         Scenes.Get("giftPanel").SetActive(true);
         Send("Sphere", "Gift_2_CallBack", "1");
         Assert.False(Shown("giftPanel"));

@@ -167,6 +167,7 @@ public class Player : MonoBehaviour
         Gift_Close_btn.onClick.AddListener(() =>
         {
             giftPanel.SetActive(false);
+            Time.timeScale = 2;
         });
 
         Gift_2_btn.onClick.AddListener(() =>
