@@ -28,7 +28,7 @@ public class Player : MonoBehaviour
 
     private GameObject currentTorus;
 
-    private GameObject mianCamera;
+    private GameObject mainCamera;
 
     private Vector3 pos;
 
@@ -252,21 +252,21 @@ public class Player : MonoBehaviour
 
         if (stage!=null)
         {
-            CreatBox();
+            CreateRing();
         }
 
-        CreatBox();
-        CreatBox();
-        CreatBox();
-        CreatBox();
-        CreatBox();
-        CreatBox();
+        CreateRing();
+        CreateRing();
+        CreateRing();
+        CreateRing();
+        CreateRing();
+        CreateRing();
 
 
 
         offset = transform.position - playerTransform.position;
 
-        mianCamera = Camera.main.gameObject;
+        mainCamera = Camera.main.gameObject;
     }
 
     private void Buy_Fuhuo_Success(string num)
@@ -301,7 +301,7 @@ public class Player : MonoBehaviour
         GetComponent<Collider>().isTrigger = false;
     }
 
-    private void Adforce()
+    private void Bounce()
     {
         _rigidbody.velocity = new Vector3(0, 0, 0);
         _rigidbody.AddForce(Vector3.up * force, ForceMode.Force);
@@ -417,15 +417,15 @@ public class Player : MonoBehaviour
             {
                 print(Input.GetTouch(0).deltaPosition + "======");
                 //根据前后一帧的手指距离决定方法增量
-                Vector2 xxx = Input.GetTouch(0).deltaPosition * 0.6f;
-                Cylinder.transform.Rotate(0, xxx.x, 0f);
+                Vector2 delta = Input.GetTouch(0).deltaPosition * 0.6f;
+                Cylinder.transform.Rotate(0, delta.x, 0f);
             }
         }
 
 
         try
         {
-            presentPos = Vector3.Lerp(mianCamera.transform.position, new Vector3(mianCamera.transform.position.x, currentTorus.transform.position.y + 3f, mianCamera.transform.position.z), Time.deltaTime * 2);
+            presentPos = Vector3.Lerp(mainCamera.transform.position, new Vector3(mainCamera.transform.position.x, currentTorus.transform.position.y + 3f, mainCamera.transform.position.z), Time.deltaTime * 2);
         }
         catch (NullReferenceException)
         {
@@ -434,14 +434,14 @@ public class Player : MonoBehaviour
 
         if (transform.position.y < pos.y)
         {
-            CreatBox();
-            CreatBox();
-            CreatBox();
+            CreateRing();
+            CreateRing();
+            CreateRing();
         }
 
 
 
-        mianCamera.transform.position = presentPos;
+        mainCamera.transform.position = presentPos;
 
         if (dangqian == null)
         {
@@ -459,13 +459,12 @@ public class Player : MonoBehaviour
         dangqian.SetActive(false);
     }
 
-    private void CreatBox()
+    private void CreateRing()
     {
-        int b = UnityEngine.Random.Range(10, 30);
+        int blueIndex = UnityEngine.Random.Range(10, 30);
         index2++;
-        float f = -3;
 
-        stage = Instantiate(Scale, _currentScale.transform.position + new Vector3(0, f, 0), Quaternion.identity, Cylinder.transform);
+        stage = Instantiate(Scale, _currentScale.transform.position + new Vector3(0, -3, 0), Quaternion.identity, Cylinder.transform);
         stage.transform.Rotate(new Vector3(0, UnityEngine.Random.Range(0, 360), 0));
 
         kong = stage;
@@ -485,8 +484,8 @@ public class Player : MonoBehaviour
             stage.transform.GetChild(gapIndex + i).GetComponent<MeshCollider>().convex = true;
             stage.transform.GetChild(gapIndex + i).GetComponent<MeshCollider>().isTrigger = true;
             stage.transform.GetChild(gapIndex + i).GetComponent<MeshRenderer>().enabled = false;
-            stage.transform.GetChild(b).GetComponent<MeshRenderer>().material.color = Color.blue;
-            stage.transform.GetChild(b + 1).GetComponent<MeshRenderer>().material.color = Color.blue;
+            stage.transform.GetChild(blueIndex).GetComponent<MeshRenderer>().material.color = Color.blue;
+            stage.transform.GetChild(blueIndex + 1).GetComponent<MeshRenderer>().material.color = Color.blue;
             //在10到30之间改颜色
         }
 
@@ -550,7 +549,7 @@ public class Player : MonoBehaviour
             if (collision.transform.GetComponent<Collider>().enabled)
             {
                 //接触小球,弹起
-                Adforce();
+                Bounce();
             }
             else
             {
@@ -587,7 +586,7 @@ public class Player : MonoBehaviour
         if (other.transform.parent.tag == "Quan")
         {
             score++;
-            CreatBox();
+            CreateRing();
             other.transform.parent.tag = "Null";
         }
 
