@@ -135,7 +135,7 @@ public class Player : MonoBehaviour
             giftPanel.SetActive(false);
             print("支付成功");
             Time.timeScale = 2;
-            begin.YouxiLIBAO(int.Parse("450"));
+            begin.YouxiLIBAO(450);
         }
         else
         {
@@ -303,7 +303,7 @@ public class Player : MonoBehaviour
 
     private void Bounce()
     {
-        _rigidbody.velocity = new Vector3(0, 0, 0);
+        _rigidbody.velocity = Vector3.zero;
         _rigidbody.AddForce(Vector3.up * force, ForceMode.Force);
         canBounce = false;
     }
@@ -544,7 +544,7 @@ public class Player : MonoBehaviour
         iiimage.transform.Rotate(new Vector3(-90, 0, -42));
         texiao_Image.Enqueue(iiimage);
 
-        if (canBounce == true)
+        if (canBounce)
         {
             if (collision.transform.GetComponent<Collider>().enabled)
             {

@@ -123,7 +123,7 @@ public class Begin : MonoBehaviour
     public void UpdateCoins()
     {
         totalCoins = PlayerPrefs.GetInt("TotalCoins", 0);
-        TotalCoinstext.text = string.Empty + PlayerPrefs.GetInt("TotalCoins", 0);
+        TotalCoinstext.text = totalCoins.ToString();
     }
 
     public void AddCoins(int AddingCoins)

@@ -24,7 +24,7 @@ public class Close : MonoBehaviour
         });
         jiesuo_btn.onClick.AddListener(() =>
         {
-            zuanshiNum = int.Parse(Zuanshi_text.text.ToString());
+            zuanshiNum = int.Parse(Zuanshi_text.text);
             if (zuanshiNum > 100)
             {
                 Begin.Static.AddCoins(-100);
